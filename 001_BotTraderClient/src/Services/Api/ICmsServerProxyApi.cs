@@ -1,6 +1,5 @@
 using BotTrader.Shared.CmsModels;
 using BotTrader.Shared.CmsModels.Referrals;
-using BotTrader.Shared.CmsModels.Referrals.Request;
 using BotTrader.Shared.Models;
 using Refit;
 

@@ -1,0 +1,6 @@
+namespace BotTrader.Shared.CmsModels.Referrals
+{
+    public class AutoLoginResponse
+    {
+    }
+}
