@@ -1,0 +1,33 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using BotTrader.Client.Auth.Services;
+
+namespace BotTrader.Client.Services;
+
+/// <summary>
+/// Calls to the API that carry the signed-in user's token as their bearer.
+/// </summary>
+public static class HttpClientExtensions
+{
+    public static async Task<HttpResponseMessage> SendWithTokenAsync(this HttpClient http,
+        ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body = null)
+    {
+        using var request = new HttpRequestMessage(method, uri);
+        request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await tokenManagerService.GetTokenAsync());
+        if (body != null)
+        {
+            request.Content = JsonContent.Create(body);
+        }
+
+        var response = await http.SendAsync(request);
+        response.EnsureSuccessStatusCode();
+        return response;
+    }
+
+    public static async Task<T> ReadWithTokenAsync<T>(this HttpClient http,
+        ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body = null)
+    {
+        var response = await http.SendWithTokenAsync(tokenManagerService, method, uri, body);
+        return (await response.Content.ReadFromJsonAsync<T>())!;
+    }
+}
