@@ -240,6 +240,7 @@ public class ActiveBots : ComponentBase
         // This closes the mobile container and then the tablescroll div opened before the table.
         // The mobile block is therefore nested inside that div.
         builder.CloseElement();
+        builder.CloseElement();
         // This closes the outer activebots-page div.
         builder.CloseElement();
     }
