@@ -64,7 +64,7 @@ public class Program
             }));
         app.MapPost("api/account/logout", (HttpContext context, StubStore store) =>
         {
-            store.Sessions.Remove(GetToken(context) ?? "");
+            store.Sessions.TryRemove(GetToken(context) ?? "", out _);
             return Results.Ok();
         });
         app.MapGet("api/account/check", (HttpContext context, StubStore store) =>

@@ -1,5 +1,6 @@
 // Stands in for the trading service's servers: the in-memory data the stub answers from, filled
 // from its own seed at start.
+using System.Collections.Concurrent;
 using BotTrader.Shared.BotModels;
 using BotTrader.Shared.CmsModels;
 using BotTrader.Shared.Models;
@@ -52,7 +53,8 @@ public class StubStore
     private long _nextTradeAccountId = 5001;
 
     public List<StubUser> Users { get; } = new();
-    public Dictionary<string, StubSession> Sessions { get; } = new();
+    // Read by every request while sign-ins add to it.
+    public ConcurrentDictionary<string, StubSession> Sessions { get; } = new();
     public Dictionary<long, StubTradeAccount> TradeAccounts { get; } = new();
     public List<string> Symbols { get; } = new() { "EURUSD", "GBPUSD", "USDJPY", "XAUUSD" };
     public List<StubMerchant> Merchants { get; } = new();
