@@ -41,6 +41,18 @@ public class AccountTests : ClientTestContext
     }
 
     [Fact]
+    public async Task CheckLogin_with_a_token_the_server_forgot_signs_out_to_login()
+    {
+        await SignInAsync();
+        Store.Sessions.Clear();
+
+        await Services.GetRequiredService<IAccountService>().CheckLogin();
+
+        Assert.Equal("http://localhost/login", Navigation.Uri);
+        Assert.Empty(Token);
+    }
+
+    [Fact]
     public async Task Enable_2fa_takes_only_the_current_code()
     {
         await SignInAsync();

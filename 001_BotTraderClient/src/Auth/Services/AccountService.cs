@@ -58,7 +58,8 @@ public class AccountService : IAccountService
         catch (HttpRequestException e) when (e.StatusCode == HttpStatusCode.Unauthorized)
         {
             await LogoutAsync();
-            _navigationManager.NavigateTo("/login");
+            // A reload, so the page that asked does not go on with the old token.
+            _navigationManager.NavigateTo("/login", true);
         }
     }
 
