@@ -123,49 +123,42 @@ public class Program
             session.User.Bots.Add(item);
             return item;
         });
-        MapBotAction(app, HttpMethod.Put, "api/bots", "changed", (session, item, store) =>
+        MapBotAction(app, HttpMethod.Put, "api/bots", "changed", OnStoredBot((session, bot, item, store) =>
         {
-            var bot = session.User.Bots.Find(x => x.Id == item.Id);
-            if (bot != null)
-            {
-                bot.TradeAccountId = item.TradeAccountId;
-                bot.CandleInfo = item.CandleInfo;
-                bot.BotSettings = item.BotSettings;
-            }
-            return bot;
-        });
-        MapBotAction(app, HttpMethod.Post, "api/bots/delete", "deleted", (session, item, store) =>
+            bot.TradeAccountId = item.TradeAccountId;
+            bot.CandleInfo = item.CandleInfo;
+            bot.BotSettings = item.BotSettings;
+        }));
+        MapBotAction(app, HttpMethod.Post, "api/bots/delete", "deleted",
+            OnStoredBot((session, bot, item, store) => session.User.Bots.Remove(bot)));
+        MapBotAction(app, HttpMethod.Post, "api/bots/start", "started", OnStoredBot((session, bot, item, store) => bot.IsStop = false));
+        MapBotAction(app, HttpMethod.Post, "api/bots/stop", "stopped", OnStoredBot((session, bot, item, store) => bot.IsStop = true));
+        MapBotAction(app, HttpMethod.Post, "api/bots/closeAll", "closed all its orders", OnStoredBot((session, bot, item, store) =>
         {
-            var bot = session.User.Bots.Find(x => x.Id == item.Id);
-            session.User.Bots.Remove(bot!);
-            return bot;
-        });
-        MapBotAction(app, HttpMethod.Post, "api/bots/start", "started", (session, item, store) => SetStopped(session, item, false));
-        MapBotAction(app, HttpMethod.Post, "api/bots/stop", "stopped", (session, item, store) => SetStopped(session, item, true));
-        MapBotAction(app, HttpMethod.Post, "api/bots/closeAll", "closed all its orders", (session, item, store) =>
-        {
-            var bot = session.User.Bots.Find(x => x.Id == item.Id);
-            if (bot != null)
-            {
-                var account = store.TradeAccounts[bot.TradeAccountId];
-                account.Balance += account.Profit;
-                account.Profit = 0;
-            }
-            return bot;
-        });
+            var account = store.TradeAccounts[bot.TradeAccountId];
+            account.Balance += account.Profit;
+            account.Profit = 0;
+        }));
 
         app.MapPost("api/simulation", (SimulationWorkItemRequest request, HttpContext context, StubStore store) =>
             WithSession(context, store, _ => Results.Ok(Simulation.Run(request))));
     }
 
-    private static BotWorkItemRequest? SetStopped(StubSession session, BotWorkItemRequest item, bool isStop)
+    /// <summary>
+    /// An action on the user's stored bot with the Id sent; none is taken when no bot has that Id.
+    /// </summary>
+    private static Func<StubSession, BotWorkItemRequest, StubStore, BotWorkItemRequest?> OnStoredBot(
+        Action<StubSession, BotWorkItemRequest, BotWorkItemRequest, StubStore> change)
     {
-        var bot = session.User.Bots.Find(x => x.Id == item.Id);
-        if (bot != null)
+        return (session, item, store) =>
         {
-            bot.IsStop = isStop;
-        }
-        return bot;
+            var bot = session.User.Bots.Find(x => x.Id == item.Id);
+            if (bot != null)
+            {
+                change(session, bot, item, store);
+            }
+            return bot;
+        };
     }
 
     /// <summary>
