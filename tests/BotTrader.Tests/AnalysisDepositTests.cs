@@ -90,7 +90,7 @@ public class AnalysisDepositTests : ClientTestContext
         Assert.Equal("Selected", page.Find(".payment__pslist__button_active").TextContent);
         await page.Find(".payment__pslist__form input[type=text]").ChangeAsync(new ChangeEventArgs { Value = "150" });
         await page.Find(".payment__pslist__form button").ClickAsync(new MouseEventArgs());
-        page.WaitForAssertion(() => Assert.Equal("http://localhost/PaymentCancel", Navigation.Uri));
+        await WaitForNavigationAsync("http://localhost/PaymentCancel");
 
         var again = Render<Deposit>();
         again.WaitForAssertion(() => Assert.Single(again.FindAll(".payment__history__table tbody tr")));
@@ -105,7 +105,7 @@ public class AnalysisDepositTests : ClientTestContext
 
         await page.Find(".payment__pslist__form button").ClickAsync(new MouseEventArgs());
 
-        page.WaitForAssertion(() => Assert.Equal("http://localhost/PaymentCancel", Navigation.Uri));
+        await WaitForNavigationAsync("http://localhost/PaymentCancel");
         Assert.Empty(Store.TradeAccounts[5001].PaymentHistory);
     }
 
@@ -118,7 +118,7 @@ public class AnalysisDepositTests : ClientTestContext
 
         Store.Users[0].TwoFaSecret = "JBSWY3DPEHPK3PXP";
         await SignInAsync();
-        var page = Render<PaymentSuccess>();
-        page.WaitForAssertion(() => Assert.Equal("http://localhost/loginWith2Fa", Navigation.Uri));
+        Render<PaymentSuccess>();
+        await WaitForNavigationAsync("http://localhost/loginWith2Fa");
     }
 }

@@ -31,6 +31,8 @@ public abstract class ClientTestContext : BunitContext
             Factory.StartServer();
         }
 
+        // Pages make several calls to the stub before they render; a second is tight on two cores.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         JSInterop.AddInvocationHandler(new GetCookieHandler(_tokenCookie));
         JSInterop.AddInvocationHandler(new SetCookieHandler(_tokenCookie));
@@ -64,6 +66,19 @@ public abstract class ClientTestContext : BunitContext
         await login.Find("#Password").ChangeAsync(new ChangeEventArgs { Value = password });
         await login.Find("button").ClickAsync(new MouseEventArgs());
         return login;
+    }
+
+    /// <summary>
+    /// Waits for a page's navigation, which may come after its last render when the page awaits
+    /// off the renderer's thread.
+    /// </summary>
+    protected async Task WaitForNavigationAsync(string uri)
+    {
+        for (var i = 0; i < 100 && Navigation.Uri != uri; i++)
+        {
+            await Task.Delay(50);
+        }
+        Assert.Equal(uri, Navigation.Uri);
     }
 
     protected override void Dispose(bool disposing)

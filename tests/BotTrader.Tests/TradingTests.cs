@@ -40,11 +40,11 @@ public class TradingTests : ClientTestContext
         var page = Render<BotTrader.Client.Pages.Index>();
 
         // The page's poll sets the figures off the renderer's thread; render again to show them.
-        page.WaitForAssertion(() =>
+        for (var i = 0; i < 100 && !page.Find(".mainbar__card").TextContent.Contains("10250.5"); i++)
         {
+            await Task.Delay(50);
             page.Render();
-            Assert.Contains("10250.5", page.Find(".mainbar__card").TextContent);
-        });
+        }
         var figures = page.FindAll(".mainbar__item").ToDictionary(
             x => x.QuerySelector(".mainbar__infoName")!.TextContent, x => x.QuerySelector(".mainbar__infoValue")!.TextContent);
         Assert.Equal(new Dictionary<string, string>
@@ -158,9 +158,9 @@ public class TradingTests : ClientTestContext
     public async Task EditBot_without_a_chosen_bot_goes_back_to_the_list()
     {
         await SignInAsync();
-        var page = Render<EditBot>();
+        Render<EditBot>();
 
-        page.WaitForAssertion(() => Assert.Equal("http://localhost/ActiveBots", Navigation.Uri));
+        await WaitForNavigationAsync("http://localhost/ActiveBots");
     }
 
     [Fact]
