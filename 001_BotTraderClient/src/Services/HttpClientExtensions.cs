@@ -9,8 +9,24 @@ namespace BotTrader.Client.Services;
 /// </summary>
 public static class HttpClientExtensions
 {
-    public static async Task<HttpResponseMessage> SendWithTokenAsync(this HttpClient http,
+    public static async Task SendWithTokenAsync(this HttpClient http,
         ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body = null)
+    {
+        using var response = await SendRequestAsync(http, tokenManagerService, method, uri, body);
+    }
+
+    public static async Task<T> ReadWithTokenAsync<T>(this HttpClient http,
+        ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body = null)
+    {
+        using var response = await SendRequestAsync(http, tokenManagerService, method, uri, body);
+        return (await response.Content.ReadFromJsonAsync<T>())!;
+    }
+
+    /// <summary>
+    /// The caller disposes the response, so the browser's fetch does not stay open.
+    /// </summary>
+    private static async Task<HttpResponseMessage> SendRequestAsync(HttpClient http,
+        ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body)
     {
         using var request = new HttpRequestMessage(method, uri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await tokenManagerService.GetTokenAsync());
@@ -22,12 +38,5 @@ public static class HttpClientExtensions
         var response = await http.SendAsync(request);
         response.EnsureSuccessStatusCode();
         return response;
-    }
-
-    public static async Task<T> ReadWithTokenAsync<T>(this HttpClient http,
-        ITokenManagerService tokenManagerService, HttpMethod method, string uri, object? body = null)
-    {
-        var response = await http.SendWithTokenAsync(tokenManagerService, method, uri, body);
-        return (await response.Content.ReadFromJsonAsync<T>())!;
     }
 }
