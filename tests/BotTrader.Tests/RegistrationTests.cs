@@ -8,6 +8,7 @@ using BotTraderServer;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
+using Refit;
 
 namespace BotTrader.Tests;
 
@@ -79,5 +80,17 @@ public class RegistrationTests : ClientTestContext
         await page.Find("form").SubmitAsync();
         Assert.Equal("http://localhost/", Navigation.Uri);
         Assert.Contains(Store.Users, x => x.Email == NewEmail);
+    }
+
+    [Fact]
+    public async Task SetReferralPassword_keeps_the_password_out_of_the_url()
+    {
+        var api = Services.GetRequiredService<ICmsServerProxyApi>();
+
+        // The stub serves no referral routes, so the sent request comes back with the 404.
+        var error = await Assert.ThrowsAsync<ApiException>(() => api.SetReferralPassword(Guid.NewGuid(), "secret-1"));
+
+        Assert.DoesNotContain("secret-1", error.Uri!.ToString());
+        Assert.Equal("text/plain", error.RequestMessage.Content!.Headers.ContentType!.MediaType);
     }
 }

@@ -20,7 +20,7 @@ public interface ICmsServerProxyApi
     Task<AutoLoginResponse> GetAutoLoginReferralInfo(Guid id);
 
     [Post("/referralApi/setpassword")]
-    Task SetReferralPassword(Guid id, string password);
+    Task SetReferralPassword(Guid id, [Body] string password);
 
     /// <summary>
     /// Refit hands back the response body as a plain string.
