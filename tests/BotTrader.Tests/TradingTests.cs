@@ -55,6 +55,20 @@ public class TradingTests : ClientTestContext
     }
 
     [Fact]
+    public async Task Dashboard_left_while_the_accounts_load_never_polls()
+    {
+        await SignInAsync();
+        var page = Render<BotTrader.Client.Pages.Index>();
+        Assert.Contains("Loading...", page.Markup);
+        var dashboard = page.Instance;
+
+        await DisposeComponentsAsync();
+        await Task.Delay(2000);
+
+        Assert.Null(dashboard.AccountInfo);
+    }
+
+    [Fact]
     public async Task Account_positions_are_sent_as_the_accounts_ids()
     {
         await SignInAsync();

@@ -24,10 +24,10 @@ namespace BotTrader.Client.Pages
         #region Inject
 
         /// <summary>
-        /// Created only after accounts load, so Dispose before then has nothing to cancel and the
-        /// null check covers it.
+        /// Created with the page, so a Dispose while the accounts still load cancels the poll
+        /// before it starts.
         /// </summary>
-        private CancellationTokenSource? _cts;
+        private readonly CancellationTokenSource _cts = new();
 
         /// <summary>
         /// Null means "still loading" and drives the Loading placeholder; an empty list renders a
@@ -187,7 +187,6 @@ namespace BotTrader.Client.Pages
 
             // Polling starts only after the account list exists, so the first request uses the
             // default AccountId of 0.
-            _cts = new CancellationTokenSource();
             var token = _cts.Token;
             // Fire-and-forget: an exception from the loop is never observed by this method.
             _ = Task.Run(() => GetAccountInfo(token));
@@ -199,7 +198,7 @@ namespace BotTrader.Client.Pages
         {
             // Stops the loop at its next check or during Task.Delay; a request already in flight
             // still completes and calls StateHasChanged.
-            _cts?.Cancel();
+            _cts.Cancel();
         }
 
         /// <summary>
