@@ -39,12 +39,7 @@ public class TradingTests : ClientTestContext
         await SignInAsync();
         var page = Render<BotTrader.Client.Pages.Index>();
 
-        // The page's poll sets the figures off the renderer's thread; render again to show them.
-        for (var i = 0; i < 100 && !page.Find(".mainbar__card").TextContent.Contains("10250.5"); i++)
-        {
-            await Task.Delay(50);
-            page.Render();
-        }
+        page.WaitForAssertion(() => Assert.Contains("10250.5", page.Find(".mainbar__card").TextContent));
         var figures = page.FindAll(".mainbar__item").ToDictionary(
             x => x.QuerySelector(".mainbar__infoName")!.TextContent, x => x.QuerySelector(".mainbar__infoValue")!.TextContent);
         Assert.Equal(new Dictionary<string, string>
@@ -66,6 +61,21 @@ public class TradingTests : ClientTestContext
         await Task.Delay(2000);
 
         Assert.Null(dashboard.AccountInfo);
+    }
+
+    [Fact]
+    public async Task Dashboard_hands_a_failed_poll_to_the_renderer()
+    {
+        await SignInAsync();
+        var page = Render<BotTrader.Client.Pages.Index>();
+        for (var i = 0; i < 100 && page.Instance.AccountInfo == null; i++)
+        {
+            await Task.Delay(50);
+        }
+
+        Store.Sessions.Clear();
+
+        Assert.IsType<HttpRequestException>(await Renderer.UnhandledException.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
     [Fact]

@@ -188,8 +188,9 @@ namespace BotTrader.Client.Pages
             // Polling starts only after the account list exists, so the first request uses the
             // default AccountId of 0.
             var token = _cts.Token;
-            // Fire-and-forget: an exception from the loop is never observed by this method.
-            _ = Task.Run(() => GetAccountInfo(token));
+            // Fire-and-forget: an exception from the loop is handed to the renderer, which shows it.
+            _ = Task.Run(() => GetAccountInfo(token)).ContinueWith(
+                task => DispatchExceptionAsync(task.Exception!.InnerException!), TaskContinuationOptions.OnlyOnFaulted);
 
             await base.OnInitializedAsync();
         }
@@ -215,8 +216,8 @@ namespace BotTrader.Client.Pages
                 AccountInfo = await ApiService.GetAccountInfo(AccountId);
 
                 // Needed because this runs outside an event handler, so Blazor would not re-render
-                // otherwise.
-                StateHasChanged();
+                // otherwise; InvokeAsync puts the render on the renderer's dispatcher.
+                await InvokeAsync(StateHasChanged);
 
                 // Cancelling during the delay throws TaskCanceledException, which ends the loop
                 // instead of the while condition doing so.
