@@ -68,10 +68,7 @@ public class TradingTests : ClientTestContext
     {
         await SignInAsync();
         var page = Render<BotTrader.Client.Pages.Index>();
-        for (var i = 0; i < 100 && page.Instance.AccountInfo == null; i++)
-        {
-            await Task.Delay(50);
-        }
+        page.WaitForAssertion(() => Assert.NotNull(page.Instance.AccountInfo));
 
         Store.Sessions.Clear();
 
